@@ -1,4 +1,5 @@
 using RimeLib.IO;
+using static RimeLib.Terrain.Frostbite3.TerrainStreamingTree;
 
 namespace RimeLib.Terrain.Frostbite3;
 

@@ -17,7 +17,7 @@ public partial class TerrainStreamingTree : TerrainStreamingTreeBase, IFbSeriali
 {
     #region Non-Public Methods
 
-    private void LoadNodes(RimeReader p_Reader, uint p_NodeIndex, ref uint p_FirstFreeNodeIndex, QuadtreeNodeId p_NodeId)
+    internal static void LoadNodes(RimeReader p_Reader, uint p_NodeIndex, ref uint p_FirstFreeNodeIndex, QuadtreeNodeId p_NodeId)
     {
         // Recursion depth follows the data, so a deeply nested stream throws here instead of
         // overflowing the stack.
@@ -39,7 +39,7 @@ public partial class TerrainStreamingTree : TerrainStreamingTreeBase, IFbSeriali
         if (p_Reader.ReadBool())
         {
             uint _ChildrenBaseNodeIndex = p_FirstFreeNodeIndex;
-            _ChildrenBaseNodeIndex += 4U;
+            p_FirstFreeNodeIndex += 4U;
 
             for (int _j = 0; _j < 4; ++_j)
             {
