@@ -7,11 +7,6 @@ namespace RimeLib.IO;
 /// </summary>
 public class RimeReader : BinaryReader
 {
-    /// <summary>
-    /// Gets the position within the underlying stream.
-    /// </summary>
-    public long Position => BaseStream.Position;
-
     public RimeReader(Stream p_Stream) : base(p_Stream)
     {
     }

@@ -61,8 +61,6 @@ public partial class TerrainStreamingTree : TerrainStreamingTreeBase, IFbSeriali
     /// <inheritdoc />
     public void Deserialize(RimeReader p_Reader)
     {
-        long _Position = p_Reader.Position;
-
         UnblurredSamplesPerNodeSidePot = p_Reader.ReadUInt32();
         TrackTextureDetailFalloff = p_Reader.ReadBool();
         InvisibleDetailReductionFactor = p_Reader.ReadSingle();
@@ -84,7 +82,6 @@ public partial class TerrainStreamingTree : TerrainStreamingTreeBase, IFbSeriali
                 break;
 
             uint _DataSize = p_Reader.ReadUInt32();
-            long _StartPosition = p_Reader.Position;
 
             // A zero size is rejected before any tree is read.
             if (_DataSize < 1U)
