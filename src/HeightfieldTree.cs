@@ -45,9 +45,8 @@ public partial class HeightfieldTree : HeightfieldTreeBase
 
         NodeCount = p_Reader.ReadUInt32();
         PersistentNodeCount = p_Reader.ReadUInt32();
-        uint _Count = p_Reader.ReadUInt32();
         // The second count is folded into the persistent total rather than kept separately.
-        PersistentNodeCount += _Count;
+        PersistentNodeCount += p_Reader.ReadUInt32();
 
         _ = p_Reader.ReadUInt32();
         NodeBorderWidth = p_Reader.ReadUInt32();
